@@ -143,12 +143,12 @@ public class EventController : MonoBehaviour
                     }
                 }
 
-                if (Properties.Fear != EventProperties.FearValue.None)
+                if (Properties.Fear != EventProperties.FearEvent.None)
                 {
                     player.Scare((int)Properties.Fear, false, EventIndex);
                 }
                 
-                if(Properties.InterestMonster != EventProperties.InterestMonsterValue.None)
+                if(Properties.InterestMonster != EventProperties.InterestMonsterEvent.None)
                     player.ModifyInterestMonster((int)Properties.InterestMonster / 10f, Properties.IntervalScare);
 
                 // The cooldown flag is cleared again only by WaitToScare for reusable events or by

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class LampController : MonoBehaviour
+{
+    public byte ID;
+    public Transform SpawnPlayer;
+}
