@@ -80,17 +80,10 @@ public abstract class World : IDisposable
         return Host.Prefab(go);
     }
 
-    /// <summary>Boots, then plays a level scene as the editor holds it (manager, child prefabs, camera,
-    /// cutscene, stairs), completed by <paramref name="setup"/>, with its HUD scene.</summary>
-    protected static GameStatus Play(Action<LevelManager> setup = null, string scene = "GroundFloor")
+    /// <summary>A level scene as the editor holds it (manager, child prefabs, camera, cutscene, stairs),
+    /// completed by <paramref name="setup"/>.</summary>
+    protected static void LevelScene(string scene, Action<LevelManager> setup)
     {
-        GameStatus game = Boot();
-        OnScene("HUD", () =>
-        {
-            HUDController hud = Add<HUDController>("HUD");
-            hud.PauseMenu = Texts(hud.transform, 6, false);
-            hud.KillScreen = Texts(hud.transform, 3, false);
-        });
         OnScene(scene, () =>
         {
             LevelManager level = Add<LevelManager>("LevelManager");
@@ -105,6 +98,19 @@ public abstract class World : IDisposable
             Add<StairsController>("Stairs");
             setup?.Invoke(level);
         });
+    }
+
+    /// <summary>Boots, then plays a level scene with its HUD scene.</summary>
+    protected static GameStatus Play(Action<LevelManager> setup = null, string scene = "GroundFloor")
+    {
+        GameStatus game = Boot();
+        OnScene("HUD", () =>
+        {
+            HUDController hud = Add<HUDController>("HUD");
+            hud.PauseMenu = Texts(hud.transform, 6, false);
+            hud.KillScreen = Texts(hud.transform, 3, false);
+        });
+        LevelScene(scene, setup);
         SceneManager.LoadScene(scene);
         Host.Run(0.1f);
         return game;
