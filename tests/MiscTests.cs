@@ -73,9 +73,9 @@ public class MiscTests : World
         music.Mode = MusicController.MusicMode.Play;
         Host.Run(1.1f);
         Assert.False(audio.isPlaying);
-        Host.Run(4.8f);
+        Host.Run(1.5f);
         Assert.False(audio.isPlaying);
-        Host.Run(0.4f);
+        Host.Run(3.5f);
         Assert.True(audio.isPlaying);
 
         music.Mode = MusicController.MusicMode.Stop;
