@@ -86,7 +86,7 @@ namespace UnityEngine
 
             foreach (Coroutine c in coroutines.ToList())
             {
-                if (c.done || c.owner.destroyed || !c.owner.gameObject.activeInHierarchy) { c.done = true; coroutines.Remove(c); }
+                if (c.done || c.owner.destroyed || !c.owner.gameObject.activeInHierarchy) c.done = true;
                 else if (c.Ready) c.Step();
             }
             coroutines.RemoveAll(c => c.done);
