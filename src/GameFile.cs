@@ -49,8 +49,6 @@ public class GameFile
     /// </summary>
     public void Load(string FileName)
     {
-        // The folder is named as GameStatus.LoadAllFiles names it; Path.Combine joins the file to it
-        // on every system.
-        JsonUtility.FromJsonOverwrite(File.ReadAllText(Path.Combine(Application.persistentDataPath + @"\Saves", FileName)), this);
+        JsonUtility.FromJsonOverwrite(File.ReadAllText(Path.Combine(Application.persistentDataPath, "Saves", FileName)), this);
     }
 }

@@ -271,10 +271,10 @@ public class GameStatus : MonoBehaviour
     {
         // Creates the folder first so GetFiles has a directory to read. An empty folder yields an
         // empty array.
-        if (!Directory.Exists(Application.persistentDataPath + @"\Saves"))
-        { Directory.CreateDirectory(Application.persistentDataPath + @"\Saves"); }
+        if (!Directory.Exists(Path.Combine(Application.persistentDataPath, "Saves")))
+        { Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "Saves")); }
 
-        DirectoryInfo d = new DirectoryInfo(Application.persistentDataPath + @"\Saves");
+        DirectoryInfo d = new DirectoryInfo(Path.Combine(Application.persistentDataPath, "Saves"));
         FileInfo[] Files = d.GetFiles("*.sav");  //Obliczamy ilość plików
 
         GameFile[] temp = new GameFile[Files.Length];   //Tworzymy 'n' ilość plików zapisu

@@ -94,7 +94,7 @@ public class MusicController : MonoBehaviour
     }
 
     private AudioSource audioSource;
-    private MusicMode mode;
+    private MusicMode mode = MusicMode.Stop;
     private bool waittingForMusic = false;
     private Coroutine currentCoroutine = null;
 

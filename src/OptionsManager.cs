@@ -85,11 +85,11 @@ public class OptionsManager : MonoBehaviour {
         GraphicsPageTexts[1].text = optionsSection.SelectGraphics;
         GraphicsPageTexts[2].text = optionsSection.Brightness;
 
-        textComponents = LanguagePage.GetComponentsInChildren<Text>();
+        textComponents = LanguagePage.GetComponentsInChildren<Text>(true);
 
         textComponents[0].text = optionsSection.SelectLanguage;
 
-        textComponents = SoundPage.GetComponentsInChildren<Text>();
+        textComponents = SoundPage.GetComponentsInChildren<Text>(true);
         textComponents[0].text = optionsSection.Music;
         textComponents[1].text = optionsSection.SoundEffects;
     }

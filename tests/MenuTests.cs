@@ -119,6 +119,7 @@ public class MenuTests : World
         GameStatus game = Boot();
         OptionsManager options = OpenOptions();
 
+        options.ShowLanguagePage();
         options.LanguagePage.GetComponentInChildren<Dropdown>().value = (int)LanguageManager.Languages.German;
         options.ChangeLanguage();
 
@@ -127,7 +128,7 @@ public class MenuTests : World
         Assert.All(Resources.FindObjectsOfTypeAll(typeof(Text)) as Text[], t => Assert.Same(game.font_DE, t.font));
         Assert.Equal("Neues Spiel", MainPageTexts()[0]);
         Assert.Equal(game.LanguageSettings.Options.Graphics, options.OptionsPage.GetComponentInChildren<Text>().text);
-        Assert.Equal(game.LanguageSettings.Options.Music, options.SoundPage.GetComponentInChildren<Text>().text);
+        Assert.Equal(new[] { game.LanguageSettings.Options.Music, game.LanguageSettings.Options.SoundEffects }, options.SoundPage.GetComponentsInChildren<Text>(true).Select(t => t.text));
     }
 
     [Fact]
@@ -136,7 +137,7 @@ public class MenuTests : World
         GameStatus game = Boot();
         Assert.Empty(game.LoadAllFiles());
 
-        string saves = Application.persistentDataPath + @"\Saves";
+        string saves = Path.Combine(Application.persistentDataPath, "Saves");
         foreach (byte slot in new byte[] { 2, 0, 1 })
         {
             GameFile file = new GameFile((byte)(slot + 1), 2, 3, 0, 0) { SlotNumber = slot, Difficulty = GameFile.DifficultyLevel.Hard };

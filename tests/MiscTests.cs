@@ -41,7 +41,7 @@ public class MiscTests : World
     }
 
     [Fact]
-    public void MusicFadesInAndOutStopsAndPlaysAgainAfterATrackEndsAcrossLevels()
+    public void MusicStartsFadesInAndOutStopsAndPlaysAgainAfterATrackEndsAcrossLevels()
     {
         MusicController music = null;
         OnScene("GroundFloor", () => { music = Add<MusicController>("MusicController"); music.GetComponent<AudioSource>().clip = new AudioClip { length = 60 }; });
@@ -50,8 +50,9 @@ public class MiscTests : World
         AudioSource audio = music.Audio;
         Assert.True(audio.ignoreListenerVolume);
 
-        music.Mode = MusicController.MusicMode.Play;
-        Host.Run(3.2f);
+        Host.Run(4.8f);
+        Assert.False(audio.isPlaying);
+        Host.Run(3.4f);
         Assert.True(audio.isPlaying);
         Assert.InRange(audio.volume, 0.18f, 0.22f);
         float volume = audio.volume;
