@@ -48,8 +48,7 @@ public class LanguageManager
         get { return language; }
         set
         {
-            // The field is set before LoadFile, which switches on the field. The texts are rebuilt
-            // before UpdateFont refreshes the UI with them.
+            // The texts are rebuilt before UpdateFont refreshes the UI with them.
             language = value;
             LoadFile(value);
 
@@ -65,7 +64,8 @@ public class LanguageManager
     {
         this.gameStatus = gameStatus;
         // Loads texts without the setter, so no font update or save happens during construction.
-        LoadFile(gameStatus.File.UserSettings.Language);
+        language = gameStatus.File.UserSettings.Language;
+        LoadFile(language);
     }
 
     /// <summary>
@@ -75,7 +75,7 @@ public class LanguageManager
     {
         TextAsset langFile = new TextAsset();
 
-        switch (language)
+        switch (Language)
         {
             case Languages.English:
                 langFile = gameStatus.landata_EN;

@@ -93,7 +93,7 @@ public class LevelManager : MonoBehaviour {
 
         if (SpawnMonsters){
             // Ranges index MonstersPrefabs, which must be sorted weakest first. Random.Range with
-            // floats includes the max, so Easy picks 0-2, Medium 3-6, Hard 7-9.
+            // ints excludes the max, so y + 1 is passed: Easy picks 0-2, Medium 3-6, Hard 7-9.
             Vector2 indexRange = new Vector2(0, 2);
 
             if(gameStatus.File.Difficulty == GameFile.DifficultyLevel.Medium)
@@ -108,13 +108,12 @@ public class LevelManager : MonoBehaviour {
                     // Random.Range(1, 100) on ints gives 1-99, so values 1-25 are about a 25%
                     // chance of a monster from the whole 0-9 range.
                     if (Random.Range(1, 100) <= 25){
-                        // This overwrites indexRange for every later spawn in the loop, so after
-                        // one roll here all later picks use 0-9.
-                        indexRange = new Vector2(0, 9);
-                        monsterIndex = (byte)Random.Range(indexRange.x, indexRange.y); 
+                        // A range of its own, so later spawns in the loop keep the difficulty's range.
+                        Vector2 wholeRange = new Vector2(0, 9);
+                        monsterIndex = (byte)Random.Range((int)wholeRange.x, (int)wholeRange.y + 1); 
                     }
                     else{
-                        monsterIndex = (byte)Random.Range(indexRange.x, indexRange.y);
+                        monsterIndex = (byte)Random.Range((int)indexRange.x, (int)indexRange.y + 1);
                         
                         // Avoids two identical monsters in a row: bump by one, and if that passes
                         // the top, step back. Example with range 3-6 and last 6: 7 > 6 so it

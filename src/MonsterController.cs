@@ -173,6 +173,8 @@ public class MonsterController : MonoBehaviour
                 {
                     item = null;
                     chasePlayer = true;
+                    // Clearing the flag lets Update issue a new path home once the player leaves.
+                    destinationSetRespawn = false;
 
                     animator.enabled = true;
                     audioSource.clip = WalkingSound;
@@ -226,7 +228,7 @@ public class MonsterController : MonoBehaviour
 
     /// <summary>
     /// Unlike enter and stay, leaving runs even when inactive, so exit always drops the chase and
-    /// restores the normal look.
+    /// restores the normal look; only an active monster starts walking again.
     /// </summary>
     void OnTriggerExit(Collider other)
     {
@@ -239,14 +241,14 @@ public class MonsterController : MonoBehaviour
             rendererMonster.material.shader = Shader.Find("Standard");
             animator.SetBool("Scare", false);
 
-            if (audioSource.clip != WalkingSound)
+            if (MonsterActive && audioSource.clip != WalkingSound)
             {
                 audioSource.Stop();
                 audioSource.clip = WalkingSound;
                 audioSource.loop = true;
                 audioSource.Play();
             }
-            else
+            else if (MonsterActive)
             {
                 audioSource.Play();
             }
@@ -352,6 +354,7 @@ public class MonsterController : MonoBehaviour
             {
                 direction = player.transform.position - transform.position;
                 direction.y = 0f;
+                navAgent.SetDestination(player.transform.position);
 
                 // Rotate towards player
                 transform.rotation = Quaternion.Slerp(transform.rotation,

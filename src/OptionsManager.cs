@@ -148,7 +148,6 @@ public class OptionsManager : MonoBehaviour {
         if (SceneManager.GetActiveScene().name != "MainMenuHUD"){
             MusicController Music = FindObjectOfType(typeof(MusicController)) as MusicController;
             Music.Volume = gameStatus.File.UserSettings.MusicVolume;
-            Music.Audio.Pause();
         }
         else{
             AudioSource[] Audios = FindObjectsOfType(typeof(AudioSource)) as AudioSource[];
@@ -156,7 +155,6 @@ public class OptionsManager : MonoBehaviour {
             for(short i = 0; i <= Audios.Length - 1; i ++){
                 if(Audios[i].gameObject.name == "MainMenuMusic"){
                     Audios[i].volume = gameStatus.File.UserSettings.MusicVolume;
-                    Audios[i].Pause();
                     break;
                 }
             }

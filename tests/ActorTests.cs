@@ -212,9 +212,10 @@ public class ActorTests : World
         Message(monster, "OnTriggerEnter", PlayerCollider());
         Assert.True(animator.GetBool("Walk") && audio.isPlaying && audio.clip == monster.WalkingSound);
         Assert.Equal(player.transform.position, agent.destination);
+        player.transform.position = new Vector3(0, 0, 2);
         Host.Run(3);
         Assert.True(monster.Scaring && agent.isStopped);
-        Assert.InRange(monster.transform.position.x, 1, 1.8f);
+        Assert.InRange(Vector3.Distance(monster.transform.position, player.transform.position), 1, 1.8f);
 
         Message(monster, "OnTriggerStay", PlayerCollider());
         Message(monster, "OnTriggerStay", PlayerCollider());
@@ -228,6 +229,9 @@ public class ActorTests : World
         Message(monster, "OnTriggerExit", PlayerCollider());
         Assert.False(animator.GetBool("Scare") || monster.Scaring);
         Assert.Same(monster.DefaultMaterial, monster.MonsterRenderer.material);
+        Host.Run(1);
+        Message(monster, "OnTriggerEnter", PlayerCollider());
+        Message(monster, "OnTriggerExit", PlayerCollider());
         Host.Run(4);
         Assert.InRange(Vector3.Distance(monster.transform.position, monster.RespawnPoint), 0, 1.8f);
         Assert.False(animator.GetBool("Walk") || audio.isPlaying);
@@ -243,7 +247,8 @@ public class ActorTests : World
         item.transform.position = new Vector3(5, 0, 5);
         monster.MonsterActive = false;
         Message(monster, "OnTriggerEnter", PlayerCollider());
-        Assert.False(monster.GetComponent<Animator>().GetBool("Walk"));
+        Message(monster, "OnTriggerExit", PlayerCollider());
+        Assert.False(monster.GetComponent<Animator>().GetBool("Walk") || monster.GetComponent<AudioSource>().isPlaying);
 
         monster.MonsterActive = true;
         Message(monster, "OnTriggerEnter", item);

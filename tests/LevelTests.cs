@@ -73,26 +73,29 @@ public class LevelTests : World
     [InlineData(GameFile.DifficultyLevel.Easy, 0, 2)]
     [InlineData(GameFile.DifficultyLevel.Medium, 3, 6)]
     [InlineData(GameFile.DifficultyLevel.Hard, 7, 9)]
-    public void MonstersComeFromTheDifficultysRangeNotTwiceInARowOrAQuarterFromAll(GameFile.DifficultyLevel difficulty, float min, float max)
+    public void MonstersComeFromTheDifficultysRangeNotTwiceInARowOrAQuarterFromAll(GameFile.DifficultyLevel difficulty, int min, int max)
     {
-        // The draws of three spawns: a roll of 1-99, then an index from the range, or from 0-9 after a roll up to 25.
-        Func<int, int[]> draws = seed =>
+        // The draws of four spawns: a roll of 1-99, then an index from the range, or from 0-9 after a roll up to 25.
+        Func<int, int, int[]> draws = (seed, lastRange) =>
         {
             Random.InitState(seed);
-            return new[] { Random.Range(1, 100), (int)Random.Range(min, max), Random.Range(1, 100), (int)Random.Range(min, max), Random.Range(1, 100), (int)Random.Range(0f, 9f) };
+            return new[] { Random.Range(1, 100), Random.Range(min, max + 1), Random.Range(1, 100), Random.Range(min, max + 1),
+                Random.Range(1, 100), Random.Range(0, 10), Random.Range(1, 100), lastRange == 0 ? Random.Range(0, 10) : Random.Range(min, max + 1) };
         };
-        int chosen = Enumerable.Range(0, 100000).First(s => { int[] d = draws(s); return d[0] > 25 && d[2] > 25 && d[1] == d[3] && d[4] <= 25 && (d[5] < min || d[5] > max); });
-        int[] drawn = draws(chosen);
+        Func<int, bool> outside = index => index < min || index > max;
+        int chosen = Enumerable.Range(0, 100000).First(s => { int[] d = draws(s, 1); return d[0] > 25 && d[2] > 25 && d[1] == d[3] && d[1] < max
+            && d[4] <= 25 && outside(d[5]) && d[6] > 25 && d[7] != d[1] + 1 && outside(draws(s, 0)[7]); });
+        int[] drawn = draws(chosen, 1);
 
         Play(level =>
         {
             GameStatus game = Find<GameStatus>();
             game.File.Difficulty = difficulty;
-            SpawnMonsters(level, Spawn(game.File.KeyPath, -1, 1), Spawn(game.File.KeyPath, -1, 2), Spawn(game.File.KeyPath, -1, 3));
+            SpawnMonsters(level, Spawn(game.File.KeyPath, -1, 1), Spawn(game.File.KeyPath, -1, 2), Spawn(game.File.KeyPath, -1, 3), Spawn(game.File.KeyPath, -1, 4));
             Random.InitState(chosen);
         });
 
-        Assert.Equal(new[] { drawn[1], drawn[1] + 1, drawn[5] }, FindAll<MonsterController>().Select(m => (int)m.MonsterIndex));
+        Assert.Equal(new[] { drawn[1], drawn[1] + 1, drawn[5], drawn[7] }, FindAll<MonsterController>().Select(m => (int)m.MonsterIndex));
     }
 
     [Theory]

@@ -160,6 +160,8 @@ public class MenuTests : World
         QualitySettings.SetQualityLevel(2);
         GameStatus game = Boot();
         AudioSource music = Add<AudioSource>("MainMenuMusic"), effect = Add<AudioSource>("Door");
+        music.clip = new AudioClip { length = 60 };
+        music.Play();
         OptionsManager options = OpenOptions();
         Dropdown[] lists = options.GraphicsPage.GetComponentsInChildren<Dropdown>();
 
@@ -194,6 +196,7 @@ public class MenuTests : World
         options.ChangeMusicVolume();
         options.ChangeEffectsSoundsVolume();
         Assert.Equal(0.3f, music.volume);
+        Assert.True(music.isPlaying);
         Assert.Equal(0.7f, effect.volume);
         Assert.Equal(0.3f, game.File.UserSettings.MusicVolume);
         Assert.Equal(0.7f, game.File.UserSettings.SoundsVolume);
