@@ -108,9 +108,9 @@ public class LevelManager : MonoBehaviour {
                     // Random.Range(1, 100) on ints gives 1-99, so values 1-25 are about a 25%
                     // chance of a monster from the whole 0-9 range.
                     if (Random.Range(1, 100) <= 25){
-                        // A range of its own, so later spawns in the loop keep the difficulty's range.
-                        Vector2 wholeRange = new Vector2(0, 9);
-                        monsterIndex = (byte)Random.Range((int)wholeRange.x, (int)wholeRange.y + 1); 
+                        // Drawn from 0-9 without touching indexRange, so later spawns in the loop keep
+                        // the difficulty's range.
+                        monsterIndex = (byte)Random.Range(0, 10); 
                     }
                     else{
                         monsterIndex = (byte)Random.Range((int)indexRange.x, (int)indexRange.y + 1);

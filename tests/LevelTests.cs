@@ -76,16 +76,16 @@ public class LevelTests : World
     public void MonstersComeFromTheDifficultysRangeNotTwiceInARowOrAQuarterFromAll(GameFile.DifficultyLevel difficulty, int min, int max)
     {
         // The draws of four spawns: a roll of 1-99, then an index from the range, or from 0-9 after a roll up to 25.
-        Func<int, int, int[]> draws = (seed, lastRange) =>
+        Func<int, bool, int[]> draws = (seed, lastFromAll) =>
         {
             Random.InitState(seed);
             return new[] { Random.Range(1, 100), Random.Range(min, max + 1), Random.Range(1, 100), Random.Range(min, max + 1),
-                Random.Range(1, 100), Random.Range(0, 10), Random.Range(1, 100), lastRange == 0 ? Random.Range(0, 10) : Random.Range(min, max + 1) };
+                Random.Range(1, 100), Random.Range(0, 10), Random.Range(1, 100), lastFromAll ? Random.Range(0, 10) : Random.Range(min, max + 1) };
         };
         Func<int, bool> outside = index => index < min || index > max;
-        int chosen = Enumerable.Range(0, 100000).First(s => { int[] d = draws(s, 1); return d[0] > 25 && d[2] > 25 && d[1] == d[3] && d[1] < max
-            && d[4] <= 25 && outside(d[5]) && d[6] > 25 && d[7] != d[1] + 1 && outside(draws(s, 0)[7]); });
-        int[] drawn = draws(chosen, 1);
+        int chosen = Enumerable.Range(0, 100000).First(s => { int[] d = draws(s, false); return d[0] > 25 && d[2] > 25 && d[1] == d[3] && d[1] < max
+            && d[4] <= 25 && outside(d[5]) && d[6] > 25 && d[7] != d[1] + 1 && outside(draws(s, true)[7]); });
+        int[] drawn = draws(chosen, false);
 
         Play(level =>
         {
