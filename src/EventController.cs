@@ -46,7 +46,7 @@ public class EventController : MonoBehaviour
     private bool playAnim = true;
 
     private bool textureTV1 = true;
-    private bool runCorountine = true;
+    private bool runCoroutine = true;
 
     /* Importante para reaparecer en el mismo punto si muere */
     [HideInInspector] public Vector3 RespawnPoint { get { return respawnPoint; } }
@@ -89,16 +89,16 @@ public class EventController : MonoBehaviour
         {
             // The difficulty multiplier scales the event's chance: a PercentRun of 40 gives 20 on
             // Easy, 40 on Normal and 48 on Hard.
-            float PercentRun = 1;
+            float multiplierDifficulty = 1;
 
             if (gameStatus.File.Difficulty == GameFile.DifficultyLevel.Easy)
-                PercentRun = .5f;
+                multiplierDifficulty = .5f;
             else if (gameStatus.File.Difficulty == GameFile.DifficultyLevel.Hard)
-                PercentRun = 1.2f;
+                multiplierDifficulty = 1.2f;
 
             // The integer Random.Range excludes 100, so the roll is 1 to 99 and a chance of 99 or
             // more always fires.
-            if (Random.Range(1, 100) <= Properties.PercentRun * PercentRun)
+            if (Random.Range(1, 100) <= Properties.PercentRun * multiplierDifficulty)
             {
                 scaring = true;
 
@@ -163,14 +163,14 @@ public class EventController : MonoBehaviour
 
                 audioSource.Play();
 
-                // runCorountine keeps a single channel-flicker loop running even when the scare
+                // runCoroutine keeps a single channel-flicker loop running even when the scare
                 // fires again.
-                if (IsTV && runCorountine)
+                if (IsTV && runCoroutine)
                 {
                     TVLight2.intensity = 7;
 
                     StartCoroutine(ChangeChannelTV(Random.Range(.05f, .2f)));
-                    runCorountine = false;
+                    runCoroutine = false;
                 }
 
                 if(Properties.Reusable)
@@ -235,7 +235,7 @@ public class EventController : MonoBehaviour
             // When the scare ends, the light goes dark and the flag lets the next scare start a
             // new loop.
             TVLight1.intensity = 0;
-            runCorountine = true;
+            runCoroutine = true;
         }
     }
 }

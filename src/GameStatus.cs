@@ -369,15 +369,15 @@ public class GameStatus : MonoBehaviour
         }
 
         // Outside the main menu, a HUDController is expected to exist.
-        MainMenuController cls = FindObjectOfType(typeof(MainMenuController)) as MainMenuController;
-        if (cls == null)
+        MainMenuController mainMenu = FindObjectOfType(typeof(MainMenuController)) as MainMenuController;
+        if (mainMenu == null)
         {
             HUDController hud = FindObjectOfType(typeof(HUDController)) as HUDController;
             hud.InitializeLanguage();
         }
         else
         {
-            cls.InitializeLanguage();
+            mainMenu.InitializeLanguage();
         }
 
         OptionsManager o = FindObjectOfType(typeof(OptionsManager)) as OptionsManager;

@@ -6,12 +6,12 @@ using UnityEngine;
 [RequireComponent(typeof(SphereCollider))]
 public class LampCollider : MonoBehaviour
 {
-    float DefalutValue;
+    float defaultIntensity;
 
     private void Start()
     {
         // Stores the intensity at start so OnTriggerExit can restore it.
-        DefalutValue = GetComponent<Light>().intensity;
+        defaultIntensity = GetComponent<Light>().intensity;
     }
 
     private void OnTriggerEnter(Collider other)
@@ -23,6 +23,6 @@ public class LampCollider : MonoBehaviour
 
     private void OnTriggerExit(Collider other)
     {
-        GetComponent<Light>().intensity = DefalutValue;
+        GetComponent<Light>().intensity = defaultIntensity;
     }
 }

@@ -27,7 +27,7 @@ public class LevelManager : MonoBehaviour {
 
 
     private GameStatus gameStatus;
-    private Animator[] thunedrs;
+    private Animator[] thunders;
 
     [Space(10)]
     public bool SpawnMonsters = true;

@@ -95,7 +95,7 @@ public class MusicController : MonoBehaviour
 
     private AudioSource audioSource;
     private MusicMode mode = MusicMode.Stop;
-    private bool waittingForMusic = false;
+    private bool waitingForMusic = false;
     private Coroutine currentCoroutine = null;
 
     void Start()
@@ -130,9 +130,9 @@ public class MusicController : MonoBehaviour
     {
         // This detects that a non-looping track has ended. The flag stops a second wait from
         // starting on later frames while the first is pending.
-        if(!audioSource.isPlaying && mode == MusicMode.Play && !waittingForMusic)
+        if(!audioSource.isPlaying && mode == MusicMode.Play && !waitingForMusic)
         {
-            waittingForMusic = true;
+            waitingForMusic = true;
             // The field is written directly, not through Mode, because Mode = Stop would call Stop
             // again; Stop also lets the later Mode = Play pass its change check.
             mode = MusicMode.Stop;
@@ -144,7 +144,7 @@ public class MusicController : MonoBehaviour
     {
         yield return new WaitForSeconds(Seconds);
         Mode = MusicMode.Play;
-        waittingForMusic = false;
+        waitingForMusic = false;
     }
 
     IEnumerator FadeOut(float FadeTime)
