@@ -189,7 +189,7 @@ public class GameSection
     /// <summary>
     /// Wskazówka - Wyjdź na zewnątrz.
     /// </summary>
-    public string InfoGoOutsie
+    public string InfoGoOutside
     {
         get { return content[17]; }
     }

@@ -64,7 +64,7 @@ public class MainMenuSection{
     public string Exit{ get{ return content[4]; } }
     public string Back{ get{ return content[5]; } }
     public string SelectCharacter{ get{ return content[6]; } }
-    public string SelectDificulty{ get{ return content[7]; } }
+    public string SelectDifficulty{ get{ return content[7]; } }
     public string Easy{ get{ return content[8]; } }
     public string Medium{ get{ return content[9]; } }
     public string Hard{ get{ return content[10]; } }

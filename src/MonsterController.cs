@@ -323,7 +323,7 @@ public class MonsterController : MonoBehaviour
         {
             // Recomputed every frame from the base radius. For example, a base radius of 4 with a
             // multiplier of 1.5 gives a range of 6.
-            sphereCollider.radius = defaultInterest * player.InterestMultipler;
+            sphereCollider.radius = defaultInterest * player.InterestMultiplier;
         }
 
         if (MonsterActive)

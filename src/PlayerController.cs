@@ -18,7 +18,7 @@ public class PlayerController : MonoBehaviour
     /// Mnożnik zasięgu, w którym potwory zauważają gracza; 1 w spoczynku.
     /// </summary>
     [HideInInspector]
-    public float InterestMultipler { get { return interestMultipler; } }
+    public float InterestMultiplier { get { return interestMultiplier; } }
 
     /// <summary>
     /// Rzucone kule; BallLighter.Index to numer miejsca.
@@ -27,7 +27,7 @@ public class PlayerController : MonoBehaviour
     public BallLighter[] Balls = new BallLighter[3];
 
     private float scareLevel;
-    private float interestMultipler = 1;
+    private float interestMultiplier = 1;
     private Coroutine interestCoroutine;
     /// <summary>
     /// How much ScareLevel falls per second.
@@ -71,7 +71,7 @@ public class PlayerController : MonoBehaviour
 
     public void ModifyInterestMonster(float Multiplier, float Seconds)
     {
-        interestMultipler = Multiplier;
+        interestMultiplier = Multiplier;
 
         if (interestCoroutine != null)
             StopCoroutine(interestCoroutine);
@@ -82,7 +82,7 @@ public class PlayerController : MonoBehaviour
     IEnumerator ResetInterest(float Seconds)
     {
         yield return new WaitForSeconds(Seconds);
-        interestMultipler = 1;
+        interestMultiplier = 1;
     }
 
     public void RemoveBall(byte Index)

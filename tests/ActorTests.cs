@@ -102,11 +102,11 @@ public class ActorTests : World
         Message(scare, "OnTriggerStay", PlayerCollider());
         Assert.True(animator.GetBool("Run") && scare.GetComponent<AudioSource>().isPlaying);
         Assert.Equal(0.1f, player.ScareLevel, 4);
-        Assert.Equal(1.2f, player.InterestMultipler, 4);
+        Assert.Equal(1.2f, player.InterestMultiplier, 4);
 
         Host.Run(1.1f);
         Assert.False(player.Scared);
-        Assert.Equal(1, player.InterestMultipler);
+        Assert.Equal(1, player.InterestMultiplier);
         Message(scare, "OnTriggerStay", PlayerCollider());
         Assert.Equal(0.1f, player.ScareLevel, 4);
         Message(scare, "OnTriggerExit", PlayerCollider());
