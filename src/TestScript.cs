@@ -85,11 +85,11 @@ public class TestScript : MonoBehaviour
 
         if (Mode == GameFile.PlayMode.Girl)
         {
-            player = (Instantiate(GirlPrefab, PlayerPos.position, GirlPrefab.transform.rotation) as GameObject).GetComponent<Rigidbody>();
+            player = Instantiate(GirlPrefab, PlayerPos.position, GirlPrefab.transform.rotation).GetComponent<Rigidbody>();
         }
         else
         {
-            player = (Instantiate(BoyPrefab, PlayerPos.position, BoyPrefab.transform.rotation) as GameObject).GetComponent<Rigidbody>();
+            player = Instantiate(BoyPrefab, PlayerPos.position, BoyPrefab.transform.rotation).GetComponent<Rigidbody>();
         }
 
         int _indexMonster = 0;
@@ -102,17 +102,17 @@ public class TestScript : MonoBehaviour
             _indexMonster = (int)Monster1 - 1;
             // Monster1..3 always use MonstersPos[0..2] whether or not earlier slots are None, so
             // MonstersPos needs three entries for any monster that is set.
-            listMonsters.Add((Instantiate(MonstersPrefabs[_indexMonster], MonstersPos[0].position, MonstersPrefabs[_indexMonster].transform.rotation) as GameObject).GetComponent<NavMeshAgent>());
+            listMonsters.Add(Instantiate(MonstersPrefabs[_indexMonster], MonstersPos[0].position, MonstersPrefabs[_indexMonster].transform.rotation).GetComponent<NavMeshAgent>());
         }
         if (Monster2 != Monsters.None)
         {
             _indexMonster = (int)Monster2 - 1;
-            listMonsters.Add((Instantiate(MonstersPrefabs[_indexMonster], MonstersPos[1].position, MonstersPrefabs[_indexMonster].transform.rotation) as GameObject).GetComponent<NavMeshAgent>());
+            listMonsters.Add(Instantiate(MonstersPrefabs[_indexMonster], MonstersPos[1].position, MonstersPrefabs[_indexMonster].transform.rotation).GetComponent<NavMeshAgent>());
         }
         if (Monster3 != Monsters.None)
         {
             _indexMonster = (int)Monster3 - 1;
-            listMonsters.Add((Instantiate(MonstersPrefabs[_indexMonster], MonstersPos[2].position, MonstersPrefabs[_indexMonster].transform.rotation) as GameObject).GetComponent<NavMeshAgent>());
+            listMonsters.Add(Instantiate(MonstersPrefabs[_indexMonster], MonstersPos[2].position, MonstersPrefabs[_indexMonster].transform.rotation).GetComponent<NavMeshAgent>());
         }
     }
 
