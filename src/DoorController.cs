@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-using Items = KeySpawn.Keys;
+using Keys = KeySpawn.Keys;
 
 /* Comportamiento de la puerta */
 
@@ -21,7 +21,7 @@ public class DoorController : MonoBehaviour
     /// </summary>
     public sbyte RoomIndex2 = -1;
 
-    public Items KeyToUnlocked;
+    public Keys KeyToUnlocked;
 
     public float DistanceOffInfo = 1.8f;
 
@@ -111,7 +111,7 @@ public class DoorController : MonoBehaviour
             }
 
             // Only the Gold key starts the non-intro cutscene after unlocking.
-            if (KeyToUnlocked == Items.Gold)
+            if (KeyToUnlocked == Keys.Gold)
             {
                 CutsceneController cutsceneController = FindObjectOfType(typeof(CutsceneController)) as CutsceneController;
 
