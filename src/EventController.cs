@@ -112,8 +112,8 @@ public class EventController : MonoBehaviour
                     {
                         if (IsWindow)
                         {
-                            // Each trigger has about a quarter chance; the float roll lies between
-                            // 0 and 100, so ties at the edges are rare.
+                            // Each trigger has about a quarter chance; the int Range gives a
+                            // roll of 0 to 99.
                             float random = Random.Range(0, 100);
 
                             if (random <= 25)
